@@ -32,7 +32,7 @@ namespace WebCompanionInstaller
         internal static IEnumerable<IInstallationStep> GetUpdateProcedure(UserSelection info, params string[] args)
         {
             string TempFolder = Path.GetTempPath();
-            CommunicationUtils.InitProgressCounter(16, "Preparing for upgrading Web Companion");
+            CommunicationUtils.InitProgressCounter(12, "Preparing for upgrading Web Companion");
 
             //get the process owner
             string processOwner = ProcessAsUser.GetProcessOwner(Process.GetCurrentProcess().Id).ToLower();
@@ -122,9 +122,9 @@ namespace WebCompanionInstaller
         internal static IEnumerable<IInstallationStep> GetInstallationProcedure(UserSelection info, params string[] args)
         {
             string TempFolder = Path.GetTempPath();
-            // Progress is set to 15 steps for install and 16 for update and uninstall. Keep the
+            // Progress is set to 17 steps for install, 12 for update and 16 for uninstall. Keep the
             // count in line with the steps yielded below.
-            CommunicationUtils.InitProgressCounter(15, "Preparing for installing Web Companion");
+            CommunicationUtils.InitProgressCounter(17, "Preparing for installing Web Companion");
             if (info != null)
             {
                 //Send install homepage and search to analytics

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Diagnostics;
 using WebCompanionInstaller.Configuration;
 using WebCompanionInstaller.UI;
@@ -36,6 +37,7 @@ namespace WebCompanionInstaller
         public bool RestoreHomepage { get; set; }
         public bool RestoreSearch { get; set; }
         public string DefaultSearchRegistry { get; set; }
+        public List<string> ChineseAvailableSearches = new List<string>();
         #endregion
 
         #region Const

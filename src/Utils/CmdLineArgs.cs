@@ -75,16 +75,15 @@ namespace WebCompanionInstaller.Utils
 
         public int GetIntArgValue(string argName, int defaultValue)
         {
-            int val = defaultValue;
-            // TryParse sets val to 0 on failure, so defaultValue is returned only when parsing
-            // succeeds with that number. An absent key throws.
-            Int32.TryParse(_args[argName], out val);
-            return val;
+            int val;
+            // defaultValue is returned when the value is not a number. An absent key throws.
+            return Int32.TryParse(_args[argName], out val) ? val : defaultValue;
         }
 
         /////////////////////////////////////////////
         // New Args
 
+        Dictionary<string, string> data;
         System.Collections.Specialized.NameValueCollection _argsDB = new System.Collections.Specialized.NameValueCollection();
         public Dictionary<string, string> _args1 = new Dictionary<string, string>();
 

@@ -113,7 +113,7 @@ namespace WebCompanionInstaller.Utils
                     Trace.WriteLine("response status code :" + response.StatusCode);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 Trace.WriteLine(string.Format("Failed to report progress in SendPostRequest: {0}", ex));
             }
@@ -149,7 +149,7 @@ namespace WebCompanionInstaller.Utils
                         return new StreamReader(stream).ReadToEnd();
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 Console.WriteLine(e);
             }
@@ -174,7 +174,7 @@ namespace WebCompanionInstaller.Utils
 
                 SendPostRequest(url, body);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 Trace.WriteLine(string.Format("Failed to report progress in SendReport: {0}", ex));
             }
@@ -204,7 +204,7 @@ namespace WebCompanionInstaller.Utils
                 string progRequest = Newtonsoft.Json.JsonConvert.SerializeObject(newReq);
                 SendReport(progRequest, type);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 Trace.WriteLine(string.Format("Failed to report progress in SendErrorEvent: {0}", ex));
             }

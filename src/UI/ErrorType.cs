@@ -1,0 +1,10 @@
+namespace WebCompanionInstaller.UI
+{
+    public enum ErrorType
+    {
+        InstallError,
+        UninstallError,
+        UpdateError,
+        InternetError
+    }
+}
