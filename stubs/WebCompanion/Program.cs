@@ -17,19 +17,13 @@ namespace WebCompanion
         {
             string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebCompanion.exe");
             bool relaunched = Environment.GetEnvironmentVariable(Relaunched) != null;
-            if (!relaunched)
+            bool stays = args.Contains("-afterinstall") || args.Contains("-afterupdate");
+            // Mono names a process after its runtime binary, so another process's
+            // GetProcessesByName("WebCompanion") can't find this one: it stays running under a
+            // copy of the runtime named WebCompanion, and this one waits for it.
+            Process copy = null;
+            if (stays && !relaunched && Type.GetType("Mono.Runtime") != null)
             {
-                File.AppendAllText(Path.ChangeExtension(exe, ".log"), string.Join(" ", args) + Environment.NewLine);
-            }
-            if (!args.Contains("-afterinstall") && !args.Contains("-afterupdate"))
-            {
-                return;
-            }
-            if (Type.GetType("Mono.Runtime") != null && !relaunched)
-            {
-                // Mono names a process after its runtime binary, so another process's
-                // GetProcessesByName("WebCompanion") can't find this one: stay running under a
-                // copy of the runtime named WebCompanion.
                 string runtime = Path.Combine(Path.GetTempPath(), "WebCompanion-runtime", "WebCompanion");
                 if (!File.Exists(runtime))
                 {
@@ -41,10 +35,20 @@ namespace WebCompanion
                     UseShellExecute = false
                 };
                 startInfo.EnvironmentVariables[Relaunched] = "1";
-                Process.Start(startInfo);
-                return;
+                copy = Process.Start(startInfo);
             }
-            Thread.Sleep(TimeSpan.FromSeconds(60));
+            if (!relaunched)
+            {
+                File.AppendAllText(Path.ChangeExtension(exe, ".log"), string.Join(" ", args) + Environment.NewLine);
+            }
+            if (copy != null)
+            {
+                copy.WaitForExit();
+            }
+            else if (stays)
+            {
+                Thread.Sleep(TimeSpan.FromSeconds(60));
+            }
         }
     }
 }
