@@ -63,7 +63,6 @@ namespace WebCompanionInstaller.Tests
         [Fact]
         public void StepExecuterStopsOnAFailingReportOnlyWhenInterruptable()
         {
-            CommunicationUtils.DataCollector = new DataCollector(new string[0]);
             foreach (bool interruptable in new[] { true, false })
             {
                 var failing = new Step { OnReport = () => { throw new IOException("report failed"); } };
