@@ -10,7 +10,7 @@ namespace WebCompanionInstaller.AppCore
     {
         static int counter = 0;
         /// <summary>
-        /// Pairs are recorded here each time exlusive finds matching ids.
+        /// Pairs are recorded here each time exlusive compares two separate instances.
         /// </summary>
         static List<Exclusive> excludes = new List<Exclusive>(new Exclusive[] { });
         int id;
@@ -26,16 +26,15 @@ namespace WebCompanionInstaller.AppCore
             {
                 this.name = "VLC";
             }
-            // Ids are taken from a shared counter, so two separate instances only share an id
-            // after counter has been decremented.
+            // Ids are taken from a shared counter, so two separate instances never share an id.
             this.id = counter++;
         }
         public bool exlusive(Exclusive other)
         {
             // Returns true only for a pair that crosses the two groups, SUPERSOFTWARE/VLC against
-            // GOOGLEPLAY/OPERA, and only when the ids match. The finally block still records the
-            // pair and decrements counter on every return.
-            if (this.id == other.id)
+            // GOOGLEPLAY/OPERA, and only for two separate instances. The finally block still
+            // records the pair on every return.
+            if (this.id != other.id)
             {
                 try
                 {
@@ -69,7 +68,6 @@ namespace WebCompanionInstaller.AppCore
                 {
                     excludes.Add(this);
                     excludes.Add(other);
-                    counter--;
                 }
             }
 

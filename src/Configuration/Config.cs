@@ -56,8 +56,8 @@ namespace WebCompanionInstaller.Configuration
                         userAccount = userAccount.Replace(c, '.');
                     }
 
-                    // The path is always built on C:\ProgramData, whatever the system drive is.
-                    _userProfilePath = string.Format(@"{0}\Web Companion\UserProfiles\{1}_{2}", "C:\\ProgramData", domain, userAccount);
+                    // ProgramData names the common data folder on the system drive.
+                    _userProfilePath = string.Format(@"{0}\Web Companion\UserProfiles\{1}_{2}", Environment.GetEnvironmentVariable("ProgramData"), domain, userAccount);
                     Trace.WriteLine(string.Format("[UserProfilePath] {0}", _userProfilePath));
                 }
                 return _userProfilePath;

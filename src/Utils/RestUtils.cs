@@ -84,9 +84,8 @@ namespace WebCompanionInstaller.Utils
             try
             {
                 var request = (HttpWebRequest)WebRequest.Create(url);
-                // ASCII encoding replaces every non-ASCII character with '?', so the body must
-                // already be ASCII-only to arrive intact.
-                var byteBody = Encoding.ASCII.GetBytes(body);
+                // JSON is sent as UTF-8, so non-ASCII text arrives intact.
+                var byteBody = Encoding.UTF8.GetBytes(body);
 
                 request.Method = "POST";
                 request.ContentType = "application/json";
@@ -101,16 +100,18 @@ namespace WebCompanionInstaller.Utils
                     dataStream.Write(byteBody, 0, byteBody.Length);
                 }
 
-                var response = (HttpWebResponse)request.GetResponse();
-                if (response.StatusCode == HttpStatusCode.OK)
+                using (var response = (HttpWebResponse)request.GetResponse())
                 {
-                    var stream = response.GetResponseStream();
-                    if (stream != null)
-                        return new StreamReader(stream).ReadToEnd();
-                }
-                else
-                {
-                    Trace.WriteLine("response status code :" + response.StatusCode);
+                    if (response.StatusCode == HttpStatusCode.OK)
+                    {
+                        var stream = response.GetResponseStream();
+                        if (stream != null)
+                            return new StreamReader(stream).ReadToEnd();
+                    }
+                    else
+                    {
+                        Trace.WriteLine("response status code :" + response.StatusCode);
+                    }
                 }
             }
             catch (System.Exception ex)
@@ -142,7 +143,7 @@ namespace WebCompanionInstaller.Utils
                     streamWriter.Write(body);
                 }
 
-                var httpResponse = request.GetResponse();
+                using (var httpResponse = request.GetResponse())
                 {
                     var stream = httpResponse.GetResponseStream();
                     if (stream != null)

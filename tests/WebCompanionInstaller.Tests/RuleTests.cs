@@ -131,17 +131,16 @@ namespace WebCompanionInstaller.Tests
         }
 
         [Fact]
-        public void ExclusiveHoldsForCrossingPairsWithMatchingIds()
+        public void ExclusiveHoldsForSeparateInstancesOfOppositeGroups()
         {
-            // Ids come from a shared counter that each matching pair steps back.
             var vlc = new Exclusive("VLC");
-            Assert.False(vlc.exlusive(vlc));
             var opera = new Exclusive("OPERA");
+            Assert.False(vlc.exlusive(vlc));
             Assert.True(vlc.exlusive(opera));
             var gom = new Exclusive("GOMPLAYER");
             Assert.False(gom.exlusive(vlc));
             Assert.True(gom.exlusive(opera));
-            Assert.False(new Exclusive("VLC").exlusive(new Exclusive("OPERA")));
+            Assert.True(new Exclusive("OPERA").exlusive(new Exclusive("SUPERSOFTWARE")));
         }
 
         [Fact]
@@ -176,6 +175,19 @@ namespace WebCompanionInstaller.Tests
                 Assert.Equal("{\"x\":1}", body);
             }
             Assert.Null(RestUtils.SendPostRequest("http://127.0.0.1:1/", "{}"));
+
+            // Each answer that isn't 200 must give its connection back, or the pool runs dry.
+            using (var server = new TestServer(request => Encoding.ASCII.GetBytes("accepted"), 202))
+            {
+                var posts = new Thread(() =>
+                {
+                    for (int i = 0; i < 3; i++)
+                        RestUtils.SendPostRequest(server.Url, "{}");
+                }) { IsBackground = true };
+                posts.Start();
+                Assert.True(posts.Join(TimeSpan.FromSeconds(30)));
+                Assert.Equal(3, server.Requests);
+            }
         }
 
         [Fact]
