@@ -12,7 +12,7 @@ namespace WebCompanionInstaller.AppCore
         /// <summary>
         /// Pairs are recorded here each time exlusive compares two separate instances.
         /// </summary>
-        static List<Exclusive> excludes = new List<Exclusive>(new Exclusive[] { });
+        static List<Exclusive> excludes = new List<Exclusive>();
         int id;
         string name;
         public Exclusive(string name)
