@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Text;
+using WebCompanionInstaller.Events;
 
 namespace WebCompanionInstaller.Utils
 {
@@ -169,7 +170,7 @@ namespace WebCompanionInstaller.Utils
             {
                 const string productId = "wc";
                 // type is inserted into the query without escaping.
-                url = string.Format("{0}?Type={1}&ProductID={2}&EventVersion={3}", EventUrl, type, productId, 1);
+                url = string.Format("{0}?Type={1}&ProductID={2}&EventVersion={3}", EventUrl, type, productId, EventService.EventVersion);
                 //the request must be json format.
                 body = string.Format("{{\"Data\": {0}}}", progRequest);
 
